@@ -23,6 +23,19 @@ public class AllegiancesUIPanel : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        
+        // Totals of the AP of the completed buildings, once their cards stand on the slots.
+        if (!CardPool.current.isReady)
+            return;
+
+        for (int i = 0; i < m_allegiancesCount.Length; i++)
+        {
+            m_allegiancesCount[i] = 0;
+            foreach (BuildingJson building in GameManager.current.m_dataJson.Buildings)
+            {
+                if (building.Completed == 1)
+                    m_allegiancesCount[i] += building.CardDetails.AllegiancesVictoryPoint[i];
+            }
+            m_allegiancesText[i].text = m_allegiancesCount[i].ToString();
+        }
     }
 }

@@ -29,11 +29,11 @@ public class BuildingPower : Power
     {
         get
         {
-            // Lazily seeded from m_maxUses on first read; BuildingPower never assigns m_maxUses,
-            // so this stays null unless it is set elsewhere or UsesLeft is assigned.
+            // Lazily seeded from MaxUses on first read, a fresh array per power, so spending a
+            // use leaves the type's maximum as it is.
             if (m_usesLeft == null)
             {
-                m_usesLeft = m_maxUses;
+                m_usesLeft = MaxUses;
             }
             return m_usesLeft;
         }
