@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The player's input, one typed command a line, each followed by a frame. Keys and the mouse
-/// button are held for the command's frame and released in the next one.
+/// button are held for the command's frame and released in one more.
 /// </summary>
 public static class Commands
 {
@@ -54,7 +54,11 @@ public static class Commands
                 break;
         }
         PlayerLoop.RunFrame();
-        Input.held.Clear();
+        if (Input.held.Count > 0)
+        {
+            Input.held.Clear();
+            PlayerLoop.RunFrame();
+        }
         Input.scrollWheel = 0;
         return true;
     }
@@ -83,7 +87,7 @@ public static class Commands
     }
 
     /// <summary>A scene root by name, then children by name, active or not.</summary>
-    static GameObject Find(string path)
+    public static GameObject Find(string path)
     {
         string[] names = path.Split('/');
         GameObject obj = GameObject.Find(names[0]);
