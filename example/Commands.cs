@@ -39,7 +39,7 @@ public static class Commands
                 Click(words[1]);
                 break;
             case "hover":
-                Find(words[1])?.GetComponent<PointerHover>().onHover.Invoke(words[2] == "on");
+                Find(words[1])?.GetComponent<PointerHover>()?.onHover.Invoke(words[2] == "on");
                 break;
             case "dump":
                 foreach (string path in words.Length > 1 ? words.Skip(1) : new[] { "ResizeableCanvas", "MainCamera" })
