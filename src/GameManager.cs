@@ -205,16 +205,18 @@ public class GameManager : MonoBehaviour
     {
         m_historyForUndo = card.gameObject;
         BuildingPower power = card.m_buildingInfo.buildingPower;
-        m_bpTitleText.text = power == null ? "NONE" : power.Title;
-        m_bpDescriptionText.text = power == null ? "" : power.Description;
         if (power == null)
+        {
+            m_bpTitleText.text = "NONE";
+            m_bpDescriptionText.text = "";
             m_bpUsesText.text = "";
-        else if (power.isPassive)
-            m_bpUsesText.text = "PASSIVE";
+        }
         else
         {
-            int rank = GetPlayerBuildingRank(card.m_buildingInfo.SlotName);
-            m_bpUsesText.text = "USES LEFT: " + (rank < 0 ? 0 : power.UsesLeft[rank]);
+            int rank = power.isPassive ? -1 : GetPlayerBuildingRank(card.m_buildingInfo.SlotName);
+            m_bpTitleText.text = power.Title;
+            m_bpDescriptionText.text = power.Description;
+            m_bpUsesText.text = power.isPassive ? "PASSIVE" : "USES LEFT: " + (rank < 0 ? 0 : power.UsesLeft[rank]);
         }
 
         List<Status> statuses = card.m_buildingInfo.m_statuses;

@@ -38,7 +38,7 @@ namespace UnityEngine
             copy.transform.localScale = original.transform.localScale;
             ((RectTransform)copy.transform).anchoredPosition3D = ((RectTransform)original.transform).anchoredPosition3D;
             if (parent != null)
-                parent.Attach(copy.transform, parent.childCount);
+                parent.Attach(copy.transform);
             foreach (Component component in original.components.Where(x => !(x is Transform)))
             {
                 var clone = (Component)component.MemberwiseClone();
@@ -156,13 +156,13 @@ namespace UnityEngine
         {
             parent?.children.Remove(this);
             parent = null;
-            newParent?.Attach(this, newParent.childCount);
+            newParent?.Attach(this);
             PlayerLoop.Wake(gameObject);
         }
 
-        internal void Attach(Transform child, int index)
+        internal void Attach(Transform child)
         {
-            children.Insert(index, child);
+            children.Add(child);
             child.parent = this;
         }
 
