@@ -61,7 +61,11 @@ public class CameraDrag : MonoBehaviour {
                 return;
             }
 
-            if (!Input.GetMouseButton(0)) return;
+            if (!Input.GetMouseButton(0))
+            {
+                cameraIsMoving = false;
+                return;
+            }
             // Offset is measured from the press point, not the last frame, so holding still keeps
             // moving; speed grows with distance from the origin.
             Vector3 pos = Camera.main.ScreenToViewportPoint(Input.mousePosition - m_dragOrigin);
@@ -136,9 +140,9 @@ public class CameraDrag : MonoBehaviour {
 
     private void LateUpdate() {
         
-        // While settings are open Update skips dragging, so the clamp is repeated here to keep the
-        // camera in bounds.
-        if (GameSetting.activeInHierarchy){
+        // While settings are open Update skips dragging, and a zoom without a drag skips its clamp,
+        // so the clamp is repeated here to keep the camera in bounds.
+        if (GameSetting.activeInHierarchy || Input.GetAxis("Mouse ScrollWheel") != 0){
             xMin = -(1920 - GetComponent<Camera>().orthographicSize) / 2;
             xMax = (1920 - GetComponent<Camera>().orthographicSize) / 2;
             yMin = -(1080 - GetComponent<Camera>().orthographicSize) / 2;

@@ -12,6 +12,7 @@ public class CameraAndLogTests
         Play.Start();
         Play.Run("drag 960 540 0 540");
         Assert.Equal(new Vector3(15, 0, -10), Camera.position);
+        Assert.False(Camera.GetComponent<CameraDrag>().cameraIsMoving);
         Play.Run("drag 0 0 1920000 0");
         Assert.Equal(new Vector3(-690, 0, -10), Camera.position);
 
