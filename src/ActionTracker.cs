@@ -105,9 +105,9 @@ public class ActionTracker : MonoBehaviour {
         if(mData.logList.Count != 0)
         {
             mData.gameName = GameManager.current.m_gameName;
-            SaveClassToJson(DateTime.Now.ToString("yyyyMMdd_HHmmss") + "_" + GameManager.current.m_gameName, mData);
             //存完清除
-            mData.logList.Clear();
+            if (SaveClassToJson(DateTime.Now.ToString("yyyyMMdd_HHmmss") + "_" + GameManager.current.m_gameName, mData))
+                mData.logList.Clear();
         }
     }
 
@@ -120,7 +120,7 @@ public class ActionTracker : MonoBehaviour {
     }
 
     //以Json格式存檔
-    public void SaveClassToJson<T>(string fileName, T data)
+    public bool SaveClassToJson<T>(string fileName, T data)
     {
         // Convert class instance to JSON string
         string jsonString = JsonUtility.ToJson(data, true);
@@ -128,17 +128,18 @@ public class ActionTracker : MonoBehaviour {
         // Get the full path to the file
         string filePath = Path.Combine(folderPath, fileName);
 
-        // Write failures are logged and swallowed; callers never learn the save failed, and the
-        // log list is still cleared by savenclear.
+        // Write failures are logged and reported as false, so savenclear keeps the log list.
         try
         {
             // Write JSON data to file
             File.WriteAllText(filePath, jsonString);
             Debug.Log("JSON file saved successfully at " + filePath);
+            return true;
         }
         catch (Exception e)
         {
             Debug.LogError("Error saving JSON file at " + filePath + ": " + e.Message);
+            return false;
         }
     }
 }

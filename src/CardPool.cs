@@ -145,9 +145,7 @@ public class CardPool : MonoBehaviour
 
     #region from cardPool
     public GameObject GetCard(){
-        // Searching stops at the configured amount, so cards added by growth beyond it are never
-        // reused here.
-        for (int i = 0; i < Mathf.Min(m_amountOfPooledObject, m_pool.Count); i++)
+        for (int i = 0; i < m_pool.Count; i++)
         {
             if (!m_pool[i].activeSelf)
             {

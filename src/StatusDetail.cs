@@ -126,7 +126,7 @@ public class StatusDetail : MonoBehaviour
                     descriptionTextField.text = "\n- <i>1 cost " +  (difference == 1? "increase" : "decrease") + " from</i> <b>" + c.m_cardInfo.Name + "</b>.";
                 }
                 else
-                    descriptionTextField.text = "\n- <i>1 cost " +  (difference == 1? "increase" : "decrease") + " .";
+                    descriptionTextField.text = "\n- <i>1 cost " +  (difference == 1? "increase" : "decrease") + " .</i>";
             }
             else
                 descriptionTextField.text = "\n- <i>1 cost " +  (difference == 1? "increase" : "decrease") + " from</i> <b>" + b.CardDetails.Name + "</b>.";
