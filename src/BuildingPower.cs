@@ -62,9 +62,9 @@ public class BuildingPower : Power
     /// for example ALCHEMY gives the first-ranked founder 3 uses, the second 2, the third 1. An
     /// empty array marks the power as passive.
     /// </summary>
-    public static int[] GetMaxUseBasedOnType(BuildingPowerType PowerType)
+    public static int[] GetMaxUseBasedOnType(BuildingPowerType bpt)
     {
-        switch (PowerType)
+        switch (bpt)
         {
             case BuildingPowerType.ALCHEMY:
                 return new[] {3, 2, 1};
@@ -89,7 +89,7 @@ public class BuildingPower : Power
             // Throws for any type not listed, so adding an enum value requires a case here, in
             // GetBPTitle and in GetBPDescription.
             default:
-                throw new Exception($"Encountered unknown Power Type {PowerType}");
+                throw new Exception($"Encountered unknown Power Type {bpt}");
         }
     }
 
@@ -104,10 +104,9 @@ public class BuildingPower : Power
                 return "Some Faction Power Title";
             }
 
-            Debug.Log($"Title getter. poPowerTypewerType = {PowerType}");
-            int type = this.PowerType;
+            Debug.Log($"Title getter. PowerType = {PowerType}");
             Debug.Log(buildingjson);
-            return GetBPTitle((BuildingPowerType) type, buildingjson.CardDetails.Id);
+            return GetBPTitle((BuildingPowerType)PowerType, buildingjson.CardDetails.Id);
         }
     }
 
@@ -183,9 +182,9 @@ public class BuildingPower : Power
     /// Needs _buildingjson even for unrelated types because the Demokratia and Enchanted texts
     /// change once the building is completed and its powerVariables are filled.
     /// </summary>
-    public static string GetBPDescription(BuildingPowerType PowerType, BuildingJson _buildingjson, int buildingId) 
+    public static string GetBPDescription(BuildingPowerType bpt, BuildingJson _buildingjson, int buildingId) 
     {
-        switch (PowerType)
+        switch (bpt)
         {
             case BuildingPowerType.ALCHEMY:
                     return "(upon use)\n"
@@ -323,7 +322,7 @@ public class BuildingPower : Power
                 }
                     
             default:
-                throw new Exception($"Encountered unknown Power Type {PowerType}");
+                throw new Exception($"Encountered unknown Power Type {bpt}");
         }
     }
 
@@ -331,9 +330,9 @@ public class BuildingPower : Power
     /// Unlike the title and description, unknown types return an empty string, and ENCHANTED has no
     /// tooltip of its own.
     /// </summary>
-    public static string GetBPTooltip(BuildingPowerType PowerType, int buildingId) 
+    public static string GetBPTooltip(BuildingPowerType bpt, int buildingId) 
     {
-        switch (PowerType)
+        switch (bpt)
         {
             case BuildingPowerType.ALCHEMY:
                 return "<b>ALCHEMY</b>\n"
@@ -490,16 +489,16 @@ public class BuildingPower : Power
                 break;
             case BuildingPowerType.ENCHANTED:
                 if (!(target is BuildingJson)) { throw new Exception("Enchanted target must be of type BuildingJson"); }
-                BuildingJson bj = ((BuildingJson)target);
+                BuildingJson bj = (BuildingJson)target;
                 // BuildingInvestors is read as one entry per gold invested, so counting the first
                 // investor's entries gives their share; an empty list throws here.
                 string firstMoverName = bj.BuildingInvestors[0];
                 // Example: 9 entries on a building priced 30 gives 0.3, which qualifies. A price
                 // of 0 makes the quotient infinite or NaN.
-                if(((float)(bj.BuildingInvestors.FindAll(x => x==firstMoverName).Count))/(float)(GameManager.current.GetPriceToBuild(bj.CardDetails.Id)) >= 0.3f)
+                if((float)bj.BuildingInvestors.FindAll(x => x==firstMoverName).Count / GameManager.current.GetPriceToBuild(bj.CardDetails.Id) >= 0.3f)
                 {
                     int powerEffect = UnityEngine.Random.Range(0,3); //3 power effects here
-                    Status enchanted = new Status(StatusType.ENCHANTED, new StatusTarget(StatusTargetType.BUILDING, ((BuildingJson)target).CardDetails.Id.ToString()));
+                    Status enchanted = new Status(StatusType.ENCHANTED, new StatusTarget(StatusTargetType.BUILDING, bj.CardDetails.Id.ToString()));
                     powerVariables.Add("EffectType", powerEffect); 
                     switch (powerEffect) {
                         case 0:
@@ -511,7 +510,7 @@ public class BuildingPower : Power
                         case 1:
                             GameManager.current.UpdateCardIncomeValue(bj.CardDetails.Id, bj.CardDetails.Income + 2f);
                             ChatScript.current.SendSystemMessage("Enchanted Blueprints passive effect activated in " + bj.CardDetails.Name + ". " + bj.CardDetails.Name + " has its income increased by 2.");
-                            ((BuildingJson)target).AddStatus(enchanted);
+                            bj.AddStatus(enchanted);
                             break;
                         case 2:
                             // Unlike Demokratia this picks from 0 to 6; the index also has to be
@@ -520,7 +519,7 @@ public class BuildingPower : Power
                             GameManager.current.UpdateCardAllegianceValue(bj.CardDetails.Id, factionIndex,bj.CardDetails.AllegiancesVictoryPoint[factionIndex] + 1 );
                             ChatScript.current.SendSystemMessage("Enchanted Blueprints passive effect activated in " + bj.CardDetails.Name + ". " + bj.CardDetails.Name + " gained 1 Allegiance Point for faction "+((FactionType)factionIndex)+".");
                             powerVariables.Add("Faction", factionIndex);
-                            ((BuildingJson)target).AddStatus(enchanted);
+                            bj.AddStatus(enchanted);
                             break;
                     }
                     
