@@ -49,7 +49,7 @@ public class BuildingPower : Power
         get
         {
             // Types above 11 have no use counts, so isPassive reports true for them.
-            if(PowerType > 11)
+            if(PowerType > (int)BuildingPowerType.ENCHANTED)
             {
                 return new int[0];
             }
@@ -99,7 +99,7 @@ public class BuildingPower : Power
     {
         get
         {
-            if (PowerType > 11)
+            if (PowerType > (int)BuildingPowerType.ENCHANTED)
             {
                 return "Some Faction Power Title";
             }
@@ -168,7 +168,7 @@ public class BuildingPower : Power
         get
         {
 
-            if (PowerType > 11)
+            if (PowerType > (int)BuildingPowerType.ENCHANTED)
             {
                 return "Some Faction Power Description";
             }
@@ -461,9 +461,7 @@ public class BuildingPower : Power
                 break;
             case BuildingPowerType.TRANSPORTATION:
                 if (!(target is BuildingJson)) { throw new Exception("Transportation target must be of type BuildingJson"); }
-                // The number 8 is passed alongside the building id; its meaning is defined by
-                // ModifyUpcomingCardCosts.
-                GameManager.current.ModifyUpcomingCardCosts(5, -5, 8, ((BuildingJson)target).CardDetails.Id);
+                GameManager.current.ModifyUpcomingCardCosts(5, -5, (int)StatusType.TRANSPORTATION, ((BuildingJson)target).CardDetails.Id);
                 ChatScript.current.SendSystemMessage("Transportation passive effect activated in " + ((BuildingJson)target).CardDetails.Name + ".");
                 GameManager.current.EndTurnActionButtonClicked();
                 break;
@@ -476,7 +474,7 @@ public class BuildingPower : Power
                 int modifyVal = UnityEngine.Random.Range(0f,1f) >= 0.5f ? 1 : -1;
 
                 string increasedOrDecreased = modifyVal == 1 ? "increased" : "decreased";
-                GameManager.current.ModifyFactionCardCosts(type, modifyVal, 9, ((BuildingJson)target).CardDetails.Id);
+                GameManager.current.ModifyFactionCardCosts(type, modifyVal, (int)StatusType.DEMOKRATIA, ((BuildingJson)target).CardDetails.Id);
                 ChatScript.current.SendSystemMessage("Demokratia passive effect activated in " + ((BuildingJson)target).CardDetails.Name + ". All cards of " + type.ToString() + " faction have their cost "+ increasedOrDecreased+" by 1.");
                 // Dictionary.Add throws if the key already exists, so this branch can only run
                 // once per BuildingPower instance.

@@ -19,8 +19,8 @@ public enum BuildingPowerType
 }
 
 /// <summary>
-/// Building power statuses share the numbers of BuildingPowerType: BuildingPower passes 8 and 9 as
-/// the cause of a card cost change, and StatusDetail casts them back.
+/// Building power statuses share the numbers of BuildingPowerType: BuildingPower passes TRANSPORTATION
+/// and DEMOKRATIA as the cause of a card cost change, and StatusDetail casts them back.
 /// </summary>
 public enum StatusType
 {
