@@ -69,12 +69,10 @@ public class ActionTracker : MonoBehaviour {
     {
         // Short time only, with no date; entries in one file are ordered by insertion, not by this
         // text.
-        string cur_time = DateTime.Now.ToShortTimeString();
         //新增新一筆訊息
-        ActionLogData log_tmp = new ActionLogData(cur_time,message);
         // mData must be assigned (inspector or serialized default) before the first log, or this
         // line throws.
-        mData.logList.Add(log_tmp);
+        mData.logList.Add(new ActionLogData(DateTime.Now.ToShortTimeString(), message));
 
         //如果當前log超過30則存檔刪除log
         if (mData.logList.Count > 30)

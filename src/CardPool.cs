@@ -231,23 +231,23 @@ public class CardPool : MonoBehaviour
             blueprintsPanel.SetActive(true);
             return;
         }
-        List<int> visiableCards = new List<int> { };
+        List<int> visibleCards = new List<int> { };
         // Only the first five collector children count as visible; a second call closes the panel
         // instead.
         for (int i=0; i < Mathf.Min(5,m_CardPoolCollector.transform.childCount); i++)
         {
             if (upcomingCardIds.Contains(m_CardPoolCollector.transform.GetChild(i).GetComponent<CardScript>().m_cardInfo.Id))
             {
-                visiableCards.Add(m_CardPoolCollector.transform.GetChild(i).GetComponent<CardScript>().m_cardInfo.Id);
+                visibleCards.Add(m_CardPoolCollector.transform.GetChild(i).GetComponent<CardScript>().m_cardInfo.Id);
             }
         }
 
-        if (visiableCards.Count == 0)
+        if (visibleCards.Count == 0)
             return;
 
         if (!futureBlueprintsPanel.activeInHierarchy)
         {
-            futureBlueprintsPanel.GetComponent<FutureBlueprintsPanel>().SetFutureDisplay(visiableCards);
+            futureBlueprintsPanel.GetComponent<FutureBlueprintsPanel>().SetFutureDisplay(visibleCards);
             futureBlueprintsPanel.SetActive(true);
             blueprintsPanel.SetActive(false);
         }

@@ -65,11 +65,11 @@ public class ModeController : MonoBehaviour
 
         if (resetPower){
             CardScript currCard = GameManager.current.m_historyForUndo.GetComponent<CardScript>();
-            int currentPlayer = GameManager.current.GetPlayerBuildingRank(currCard.m_buildingInfo.SlotName);
+            int playerRank = GameManager.current.GetPlayerBuildingRank(currCard.m_buildingInfo.SlotName);
             // GetPlayerBuildingRank returns -1 when the player holds no rank in this building, in
             // which case no use is refunded.
-            if(currentPlayer>-1)
-                currCard.m_buildingInfo.buildingPower.UsesLeft[currentPlayer] += 1;
+            if(playerRank>-1)
+                currCard.m_buildingInfo.buildingPower.UsesLeft[playerRank] += 1;
             GameManager.current.m_actionLocked = false;
 
         }else{

@@ -102,8 +102,7 @@ public class StatusDetail : MonoBehaviour
 
         // The cause arrives as an int and is cast straight to StatusType, so its value must match
         // the enum's numbering.
-        StatusType status = (StatusType)cause;
-        switch(status)
+        switch((StatusType)cause)
         {
             case StatusType.TRANSPORTATION:
             titleTextField.text = "TRANSPORTATION INFRASTRUCTURE";
@@ -114,22 +113,22 @@ public class StatusDetail : MonoBehaviour
             titleTextField.text = "DEMOKRATIA";
             // A policy cost change may come from a building or from a plain card, so buildings are
             // searched first by card id and the card pool is the fallback.
-            var b = GameManager.current.m_dataJson.Buildings.Find(x => x.CardDetails.Id == identifier);
-            if(b == null)
+            var building = GameManager.current.m_dataJson.Buildings.Find(x => x.CardDetails.Id == identifier);
+            if(building == null)
             {
                 Debug.Log("Demokrat : " + identifier);
                 if(CardPool.current.GetCard(identifier) != null)
                 {
-                    var c = CardPool.current.GetCard(identifier).GetComponent<CardScript>();
+                    var card = CardPool.current.GetCard(identifier).GetComponent<CardScript>();
                     // Only difference equal to 1 reads as an increase; 0, negative or any other
                     // value reads as a decrease.
-                    descriptionTextField.text = "\n- <i>1 cost " +  (difference == 1? "increase" : "decrease") + " from</i> <b>" + c.m_cardInfo.Name + "</b>.";
+                    descriptionTextField.text = "\n- <i>1 cost " +  (difference == 1? "increase" : "decrease") + " from</i> <b>" + card.m_cardInfo.Name + "</b>.";
                 }
                 else
                     descriptionTextField.text = "\n- <i>1 cost " +  (difference == 1? "increase" : "decrease") + " .</i>";
             }
             else
-                descriptionTextField.text = "\n- <i>1 cost " +  (difference == 1? "increase" : "decrease") + " from</i> <b>" + b.CardDetails.Name + "</b>.";
+                descriptionTextField.text = "\n- <i>1 cost " +  (difference == 1? "increase" : "decrease") + " from</i> <b>" + building.CardDetails.Name + "</b>.";
             break;
 
             // The cost-up and cost-down causes share one text; the direction word comes from
